@@ -52,6 +52,7 @@ namespace QuameNex.Pages
         protected List<DrawerItem> NavigablePages { get; set; } = new List<DrawerItem>()
         {
             new DrawerItem { Text = "Notification", Url = "/", Icon = SvgIcon.Envelop },
+            new DrawerItem { Text = "Dashboard", Url = "dashboard", Icon = SvgIcon.Grid },
         };
 
         /// <summary>
