@@ -241,6 +241,7 @@ public class TelerikGrid<TItem> : ComponentBase, IGrid
         var rows = Rows().Cast<object>().ToList();
         if (command == "CsvExport")
         {
+            var name = (_csv?.FileName ?? "Grid") + ".csv";
             var a = new GridBeforeCsvExportEventArgs { Columns = cols, Data = rows };
             if (_csv != null) await _csv.OnBeforeExport.InvokeAsync(a);
             if (a.IsCancelled) return;
@@ -251,7 +252,7 @@ public class TelerikGrid<TItem> : ComponentBase, IGrid
             ms.Write(bytes);
             ms.Position = 0;
             if (_csv != null) await _csv.OnAfterExport.InvokeAsync(new GridAfterCsvExportEventArgs { Stream = ms });
-            await Save((_csv?.FileName ?? "Grid") + ".csv", bytes);
+            await Save(name, bytes);
         }
         else if (command == "ExcelExport")
         {

@@ -32,25 +32,27 @@ public abstract class PageTestBase : BunitContext
             b.UseSetting("OutboxPath", Outbox);
             b.UseSetting("UploadsPath", Uploads);
         });
+        var oTestServer = Server.Server;
         var sToken = bIsSignedIn ? SignIn().GetAwaiter().GetResult() : "";
         JSInterop.Mode = JSRuntimeMode.Loose;
+        var oAuthorization = AddAuthorization();
         if (bIsSignedIn)
         {
-            AddAuthorization().SetAuthorized("Pat Example");
+            oAuthorization.SetAuthorized("Pat Example");
         }
         else
         {
             Services.AddOidcAuthentication(o => o.ProviderOptions.ResponseType = "code");
-            Services.AddScoped<AuthenticationStateProvider>(sp => (AuthenticationStateProvider)sp.GetRequiredService<IRemoteAuthenticationService<RemoteAuthenticationState>>());
+            Services.AddScoped<AuthenticationStateProvider, RemoteAuthenticationService<RemoteAuthenticationState, RemoteUserAccount, OidcProviderOptions>>();
         }
         Services.AddSingleton<IAccessTokenProvider>(new TokenProvider(sToken));
         Services.AddTransient<BaseAddressAuthorizationMessageHandler>();
         Services.AddHttpClient("ElneNor.ServerAPI", client => client.BaseAddress = new Uri("http://localhost/"))
             .AddHttpMessageHandler<BaseAddressAuthorizationMessageHandler>()
-            .ConfigurePrimaryHttpMessageHandler(() => Server.Server.CreateHandler());
+            .ConfigurePrimaryHttpMessageHandler(() => oTestServer.CreateHandler());
         Services.AddScoped(sp => sp.GetRequiredService<IHttpClientFactory>().CreateClient("ElneNor.ServerAPI"));
         Services.AddTelerikBlazor();
-        Services.AddHttpClient(TelerikUpload.HttpClientName).ConfigurePrimaryHttpMessageHandler(() => Server.Server.CreateHandler());
+        Services.AddHttpClient(TelerikUpload.HttpClientName).ConfigurePrimaryHttpMessageHandler(() => oTestServer.CreateHandler());
     }
 
     /// <summary>The authorization code flow with PKCE, as the client's auth script runs it.</summary>
