@@ -11,18 +11,18 @@ public class DashboardTests : PageTestBase
     // Service 1 "Trade Alerts" keeps a separate text list; service 2 "Company News" does not.
     private static readonly string[] TradeEmails = ["5555550101", "5555550102", "alice@example.com", "bob@example.com", "carol@example.com"];
 
-    private IRenderedComponent<Dashboard> RenderWithService(int iServiceId)
+    private async Task<IRenderedComponent<Dashboard>> RenderWithService(int iServiceId)
     {
         var cut = Render<Dashboard>();
         cut.WaitForAssertion(() => Assert.Equal(3, cut.FindAll("#AmMcbServiceId option").Count));
-        cut.Find("#AmMcbServiceId").Change(iServiceId.ToString());
+        await cut.Find("#AmMcbServiceId").ChangeAsync(iServiceId.ToString());
         return cut;
     }
 
-    private IRenderedComponent<Dashboard> RenderWithList(int iServiceId)
+    private async Task<IRenderedComponent<Dashboard>> RenderWithList(int iServiceId)
     {
-        var cut = RenderWithService(iServiceId);
-        cut.Find("button.iss-btn-0").Click();
+        var cut = await RenderWithService(iServiceId);
+        await cut.Find("button.iss-btn-0").ClickAsync(new());
         cut.WaitForAssertion(() => Assert.NotEmpty(cut.FindAll("tr.k-master-row")));
         return cut;
     }
@@ -30,10 +30,10 @@ public class DashboardTests : PageTestBase
     private List<string> Headers(IRenderedComponent<Dashboard> cut) => cut.FindAll("th").Select(th => th.TextContent).ToList();
 
     /// <summary>Clicks the toolbar button and returns the file it downloads.</summary>
-    private (string Name, byte[] Bytes) Export(IRenderedComponent<Dashboard> cut, string sButton)
+    private async Task<(string Name, byte[] Bytes)> Export(IRenderedComponent<Dashboard> cut, string sButton)
     {
         var iBefore = JSInterop.Invocations["telerikBlazor.saveFile"].Count;
-        cut.FindAll(".k-grid-toolbar button").Single(b => b.TextContent.Trim() == sButton).Click();
+        await cut.FindAll(".k-grid-toolbar button").Single(b => b.TextContent.Trim() == sButton).ClickAsync(new());
         cut.WaitForAssertion(() => Assert.Equal(iBefore + 1, JSInterop.Invocations["telerikBlazor.saveFile"].Count));
         var oArgs = JSInterop.Invocations["telerikBlazor.saveFile"].Last().Arguments;
         return ((string)oArgs[0]!, (byte[])oArgs[1]!);
@@ -42,13 +42,13 @@ public class DashboardTests : PageTestBase
     private static string[] Lines(byte[] bytes) => Encoding.UTF8.GetString(bytes).Split("\r\n");
 
     [Fact]
-    public void Loading_the_distribution_list_fills_the_grid_sorted_by_email_and_paged()
+    public async Task Loading_the_distribution_list_fills_the_grid_sorted_by_email_and_paged()
     {
-        var cut = RenderWithService(1);
+        var cut = await RenderWithService(1);
         Assert.Empty(cut.FindAll("tr.k-master-row"));
         Assert.Equal(["Text List?", "Email"], Headers(cut));
 
-        cut.Find("button.iss-btn-0").Click();
+        await cut.Find("button.iss-btn-0").ClickAsync(new());
 
         cut.WaitForAssertion(() => Assert.Equal(TradeEmails,
             cut.FindAll("tr.k-master-row").Select(tr => tr.QuerySelectorAll("td").Last().TextContent)));
@@ -58,37 +58,37 @@ public class DashboardTests : PageTestBase
     }
 
     [Fact]
-    public void Csv_exports_of_a_service_with_a_separate_text_list_split_email_and_text()
+    public async Task Csv_exports_of_a_service_with_a_separate_text_list_split_email_and_text()
     {
-        var cut = RenderWithList(1);
+        var cut = await RenderWithList(1);
 
-        var (sEmailName, aEmail) = Export(cut, "Export Email CSV");
+        var (sEmailName, aEmail) = await Export(cut, "Export Email CSV");
         Assert.Equal("TradeAlerts_DistList-Email.csv", sEmailName);
         Assert.Equal(["Friendly Name,Email", "Alice Smith,alice@example.com", "Bob Jones,bob@example.com", ",carol@example.com"], Lines(aEmail));
 
-        var (sTextName, aText) = Export(cut, "Export Text CSV");
+        var (sTextName, aText) = await Export(cut, "Export Text CSV");
         Assert.Equal("TradeAlerts_DistList-Text.csv", sTextName);
         Assert.Equal(["Friendly Name,Email", "Dan Brown,5555550101", ",5555550102"], Lines(aText));
     }
 
     [Fact]
-    public void Email_csv_of_a_service_without_a_separate_text_list_holds_every_recipient()
+    public async Task Email_csv_of_a_service_without_a_separate_text_list_holds_every_recipient()
     {
-        var cut = RenderWithList(2);
+        var cut = await RenderWithList(2);
         Assert.DoesNotContain(cut.FindAll(".k-grid-toolbar button"), b => b.TextContent.Contains("Export Text CSV"));
 
-        var (sName, aBytes) = Export(cut, "Export Email CSV");
+        var (sName, aBytes) = await Export(cut, "Export Email CSV");
 
         Assert.Equal("CompanyNews_DistList-Email.csv", sName);
         Assert.Equal(["Friendly Name,Email", ",5555550103", "Erin Clark,erin@example.com", ",frank@example.com", "Grace Lee,grace@example.com"], Lines(aBytes));
     }
 
     [Fact]
-    public void Export_all_downloads_every_recipient_as_excel()
+    public async Task Export_all_downloads_every_recipient_as_excel()
     {
-        var cut = RenderWithList(1);
+        var cut = await RenderWithList(1);
 
-        var (sName, aBytes) = Export(cut, "Export All");
+        var (sName, aBytes) = await Export(cut, "Export All");
 
         Assert.Equal("TradeAlerts_DistList.xlsx", sName);
         var liRows = MiniExcel.Query(new MemoryStream(aBytes), useHeaderRow: true).Cast<IDictionary<string, object>>().ToList();

@@ -16,13 +16,13 @@ public class LayoutTests : PageTestBase
         Render<MainLayout>(p => p.Add(l => l.Body, (RenderFragment)(b => b.AddContent(0, "the page"))));
 
     [Fact]
-    public void Drawer_selection_navigates_and_follows_in_class_and_breadcrumb()
+    public async Task Drawer_selection_navigates_and_follows_in_class_and_breadcrumb()
     {
         var cut = RenderLayout();
         Assert.Equal("Notification", cut.Find(".iss-breadcrumb").TextContent);
 
-        cut.Find("header button").Click();
-        cut.FindAll(".k-drawer-items li").Single(li => li.TextContent == "Dashboard").Click();
+        await cut.Find("header button").ClickAsync(new());
+        await cut.FindAll(".k-drawer-items li").Single(li => li.TextContent == "Dashboard").ClickAsync(new());
 
         Assert.Equal("http://localhost/dashboard", Services.GetRequiredService<NavigationManager>().Uri);
         Assert.Equal("Dashboard", cut.Find(".iss-breadcrumb").TextContent);
@@ -39,9 +39,9 @@ public class LayoutTests : PageTestBase
             new RemoteAuthenticationUserOptions { AuthenticationType = "oidc", NameClaim = "name" });
         var cut = RenderLayout();
 
-        cut.Find(".iss-btn-help-about").Click();
+        await cut.Find(".iss-btn-help-about").ClickAsync(new());
 
-        var sPanel = cut.WaitForElement(".iss-help-about").TextContent;
+        var sPanel = cut.Find(".iss-help-about").TextContent;
         Assert.Contains("Application Version: ", sPanel);
         Assert.Contains("Connection Name: ElneNorDb", sPanel);
         Assert.Contains("Server=localhost;Database=ElneNor;", sPanel);
@@ -52,8 +52,8 @@ public class LayoutTests : PageTestBase
         Assert.Contains("Principal Client User: pat.example@example.com", sPanel);
         Assert.Contains("Principal Server User: pat.example@example.com", sPanel);
 
-        cut.Find(".iss-btn-help-about").Click();
-        cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".iss-help-about")));
+        await cut.Find(".iss-btn-help-about").ClickAsync(new());
+        Assert.Empty(cut.FindAll(".iss-help-about"));
     }
 
     private sealed class TokenProviderAccessor(IServiceProvider services) : IAccessTokenProviderAccessor
@@ -65,13 +65,13 @@ public class LayoutTests : PageTestBase
 public class LayoutSignedOutTests() : PageTestBase(bIsSignedIn: false)
 {
     [Fact]
-    public void Help_about_shows_the_failure_text_when_the_server_call_fails()
+    public async Task Help_about_shows_the_failure_text_when_the_server_call_fails()
     {
         var cut = Render<MainLayout>(p => p.Add(l => l.Body, (RenderFragment)(b => { })));
 
-        cut.Find(".iss-btn-help-about").Click();
+        await cut.Find(".iss-btn-help-about").ClickAsync(new());
 
-        var sPanel = cut.WaitForElement(".iss-help-about").TextContent;
+        var sPanel = cut.Find(".iss-help-about").TextContent;
         Assert.Contains("Exception - ", sPanel);
         Assert.Contains("Occurred retrieving the Application About Information", sPanel);
     }

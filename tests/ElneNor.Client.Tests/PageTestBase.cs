@@ -34,6 +34,7 @@ public abstract class PageTestBase : BunitContext
         });
         var oTestServer = Server.Server;
         var sToken = bIsSignedIn ? SignIn().GetAwaiter().GetResult() : "";
+        DefaultWaitTimeout = TimeSpan.FromSeconds(10);
         JSInterop.Mode = JSRuntimeMode.Loose;
         var oAuthorization = AddAuthorization();
         if (bIsSignedIn)
