@@ -183,3 +183,17 @@ public class IndexTests : PageTestBase
         Assert.Empty(Directory.GetFiles(Uploads));
     }
 }
+
+public class IndexSignedOutTests() : PageTestBase(bIsSignedIn: false)
+{
+    [Fact]
+    public void A_failed_api_call_is_shown_and_leaves_the_service_list_empty()
+    {
+        var cut = Render<Index>();
+
+        cut.WaitForAssertion(() => Assert.StartsWith("Exception - ", Alerts.Single()));
+        Assert.Contains("Occurred calling api/Alert/GetUserServiceRequest.", Alerts.Single());
+        Assert.Single(cut.FindAll("#AmMcbServiceId option"));
+        Assert.Empty(cut.FindAll(".k-loader"));
+    }
+}
