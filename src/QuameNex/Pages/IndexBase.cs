@@ -2,6 +2,7 @@ using ElneNor.Shared;
 using ElneNor.Shared.Models;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http.Json;
@@ -270,7 +271,7 @@ namespace QuameNex.Pages
                 var oResponse = await oHttpClient.PostAsJsonAsync(ApiPaths.SendAlert, oAlertMsg);
                 await ShowMessage(await oResponse.Content.ReadAsStringAsync());
             }
-            catch (System.Exception e)
+            catch (Exception e)
             {
                 await ShowMessage("Exception - " + e.Message + " - Occurred sending the notification. Please report this issue to your systems support.");
             }
