@@ -94,7 +94,8 @@ public class TelerikGrid<TItem> : ComponentBase, IGrid
     GridPagerSettings? _pager;
     GridCsvExport? _csv;
     GridExcelExport? _xls;
-    ICollection<SortDescriptor>? _sorts;
+    List<SortDescriptor> _sorts = new();
+    readonly Dictionary<string, string> _filters = new();
     int _page = 1, _size = 10, _lastPage, _lastSize;
     IEnumerable<TItem> _sel = Array.Empty<TItem>();
     IEnumerable<TItem>? _lastSel;
@@ -117,7 +118,7 @@ public class TelerikGrid<TItem> : ComponentBase, IGrid
     {
         var args = new GridStateEventArgs<TItem>();
         await OnStateInit.InvokeAsync(args);
-        _sorts = args.GridState?.SortDescriptors;
+        _sorts = args.GridState?.SortDescriptors?.ToList() ?? new();
     }
 
     protected override void OnParametersSet()
@@ -129,10 +130,11 @@ public class TelerikGrid<TItem> : ComponentBase, IGrid
 
     List<TItem> Rows()
     {
-        var data = Data ?? Enumerable.Empty<TItem>();
+        var data = (Data ?? Enumerable.Empty<TItem>())
+            .Where(x => _filters.All(f => Util.Str(Util.Get(x, f.Key)).Contains(f.Value, StringComparison.OrdinalIgnoreCase)));
         IOrderedEnumerable<TItem>? o = null;
         var cmp = Comparer<object?>.Default;
-        foreach (var s in _sorts ?? new List<SortDescriptor>())
+        foreach (var s in _sorts)
         {
             Func<TItem, object?> key = x => Util.Get(x, s.Member);
             var desc = s.SortDirection == ListSortDirection.Descending;
@@ -176,24 +178,47 @@ public class TelerikGrid<TItem> : ComponentBase, IGrid
         b.OpenElement(11, "tr");
         foreach (var c in cols)
         {
+            var field = c.Field;
+            var dir = _sorts.FirstOrDefault(s => s.Member == field)?.SortDirection;
             b.OpenElement(12, "th");
-            if (c.HeaderTemplate != null) b.AddContent(13, c.HeaderTemplate);
-            else b.AddContent(14, c.Title ?? c.Field);
+            if (Sortable && !string.IsNullOrEmpty(field))
+                b.AddAttribute(13, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Sort(field)));
+            if (c.HeaderTemplate != null) b.AddContent(14, c.HeaderTemplate);
+            else b.AddContent(15, c.Title ?? c.Field);
+            if (dir != null) b.AddMarkupContent(16, Util.Svg(dir == ListSortDirection.Ascending ? SortAsc : SortDesc, "k-sort-icon"));
             b.CloseElement();
         }
         b.CloseElement();
-        b.CloseElement();
-        b.OpenElement(15, "tbody");
-        foreach (var item in Pageable ? rows.Skip((page - 1) * size).Take(size) : rows)
+        if (FilterMode != GridFilterMode.None)
         {
-            b.Open(16, "tr", _sel.Contains(item) ? "k-master-row k-selected" : "k-master-row");
-            if (SelectionMode != GridSelectionMode.None)
-                b.AddAttribute(18, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Select(item)));
+            b.Open(17, "tr", "k-filter-row");
             foreach (var c in cols)
             {
+                var field = c.Field;
                 b.OpenElement(19, "td");
-                if (c.Template != null) b.AddContent(20, c.Template(item!));
-                else b.AddContent(21, Util.Str(Util.Get(item, c.Field)));
+                if (!string.IsNullOrEmpty(field))
+                {
+                    b.Open(20, "input", "k-input k-textbox");
+                    b.AddAttribute(22, "value", _filters.GetValueOrDefault(field, ""));
+                    b.AddAttribute(23, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, e => Filter(field, e.Value?.ToString())));
+                    b.CloseElement();
+                }
+                b.CloseElement();
+            }
+            b.CloseElement();
+        }
+        b.CloseElement();
+        b.OpenElement(25, "tbody");
+        foreach (var item in Pageable ? rows.Skip((page - 1) * size).Take(size) : rows)
+        {
+            b.Open(26, "tr", _sel.Contains(item) ? "k-master-row k-selected" : "k-master-row");
+            if (SelectionMode != GridSelectionMode.None)
+                b.AddAttribute(28, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Select(item)));
+            foreach (var c in cols)
+            {
+                b.OpenElement(29, "td");
+                if (c.Template != null) b.AddContent(30, c.Template(item!));
+                else b.AddContent(31, Util.Str(Util.Get(item, c.Field)));
                 b.CloseElement();
             }
             b.CloseElement();
@@ -202,12 +227,12 @@ public class TelerikGrid<TItem> : ComponentBase, IGrid
         b.CloseElement();
         if (Pageable)
         {
-            b.Open(22, "div", "k-pager");
-            b.Button(24, "k-pager-prev", "Previous", page <= 1, EventCallback.Factory.Create<MouseEventArgs>(this, () => SetPage(page - 1)));
-            b.Text(25, "span", "k-pager-info", $"page {page} of {pages}");
-            b.Button(26, "k-pager-next", "Next", page >= pages, EventCallback.Factory.Create<MouseEventArgs>(this, () => SetPage(page + 1)));
+            b.Open(32, "div", "k-pager");
+            b.Button(34, "k-pager-prev", "Previous", page <= 1, EventCallback.Factory.Create<MouseEventArgs>(this, () => SetPage(page - 1)));
+            b.Text(35, "span", "k-pager-info", $"page {page} of {pages}");
+            b.Button(36, "k-pager-next", "Next", page >= pages, EventCallback.Factory.Create<MouseEventArgs>(this, () => SetPage(page + 1)));
             if (_pager?.PageSizes is { Count: > 0 } sizes)
-                Util.Select(b, 27, this, null, "k-pager-sizes", false, Util.Str(_size),
+                Util.Select(b, 37, this, null, "k-pager-sizes", false, Util.Str(_size),
                     sizes.Select(s => (s == null ? "all" : Util.Str(s), s == null ? "All" : Util.Str(s))),
                     e => SetSize(e.Value?.ToString() == "all" ? rows.Count : Util.To<int>(e.Value?.ToString())));
             b.CloseElement();
@@ -225,6 +250,22 @@ public class TelerikGrid<TItem> : ComponentBase, IGrid
     {
         _size = Math.Max(1, s);
         await PageSizeChanged.InvokeAsync(_size);
+        if (_page != 1) await SetPage(1);
+    }
+
+    void Sort(string field)
+    {
+        var s = _sorts.FirstOrDefault(x => x.Member == field);
+        if (SortMode == SortMode.Single) _sorts.RemoveAll(x => x != s);
+        if (s == null) _sorts.Add(new SortDescriptor { Member = field, SortDirection = ListSortDirection.Ascending });
+        else if (s.SortDirection == ListSortDirection.Ascending) s.SortDirection = ListSortDirection.Descending;
+        else _sorts.Remove(s);
+    }
+
+    async Task Filter(string field, string? text)
+    {
+        if (string.IsNullOrEmpty(text)) _filters.Remove(field);
+        else _filters[field] = text;
         if (_page != 1) await SetPage(1);
     }
 
@@ -267,6 +308,9 @@ public class TelerikGrid<TItem> : ComponentBase, IGrid
             await Save((_xls?.FileName ?? "Grid") + ".xlsx", ms.ToArray());
         }
     }
+
+    static readonly SvgIcon SortAsc = new() { Name = "sort-asc-small", Content = "<path d=\"M256 128 96 352h320z\"/>" };
+    static readonly SvgIcon SortDesc = new() { Name = "sort-desc-small", Content = "<path d=\"M256 384 96 160h320z\"/>" };
 
     static string Quote(string? s) =>
         s == null ? "" : s.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0 ? s : "\"" + s.Replace("\"", "\"\"") + "\"";

@@ -83,6 +83,8 @@ public abstract class PageTestBase : BunitContext
     {
         Server.Dispose();
         base.Dispose(disposing);
+        Directory.Delete(Outbox, true);
+        Directory.Delete(Uploads, true);
     }
 
     private sealed class TokenProvider(string sToken) : IAccessTokenProvider
