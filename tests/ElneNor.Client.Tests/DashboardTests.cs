@@ -53,6 +53,7 @@ public class DashboardTests : PageTestBase
         cut.WaitForAssertion(() => Assert.Equal(TradeEmails,
             cut.FindAll("tr.k-master-row").Select(tr => tr.QuerySelectorAll("td").Last().TextContent)));
         Assert.Equal(["Text List?", "Friendly Name", "Email"], Headers(cut));
+        Assert.Equal([1, 1, 0, 0, 0], cut.FindAll("tr.k-master-row").Select(tr => tr.QuerySelectorAll("td:first-child svg.k-svg-i-check").Length));
         Assert.Equal("page 1 of 1", cut.Find(".k-pager-info").TextContent);
         Assert.Contains("Load Distribution List", cut.Find("button.iss-btn-0").TextContent);
     }

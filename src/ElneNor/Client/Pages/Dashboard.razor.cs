@@ -216,10 +216,10 @@ namespace ElneNor.Client.Pages
             {
                 if ((context as WebBulkRecipient).IsTextNumber)
                 {
-                    cell.OpenElement(124, "TelerikIcon");
-                    cell.AddAttribute(125, "Icon", "check");
+                    cell.OpenComponent<TelerikSvgIcon>(124);
+                    cell.AddAttribute(125, "Icon", SvgIcon.Check);
                     cell.AddAttribute(126, "Class", "iss-grid-check-col");
-                    cell.CloseElement();
+                    cell.CloseComponent();
                 }
             }));
             columns.CloseComponent();
