@@ -65,7 +65,6 @@ namespace QuameNex.Pages
         /// </summary>
         protected override void OnInitialized()
         {
-            var uriAbsolute = navigationManager.Uri;
             var oMatch = NavigablePages.Where(p => p.Url.ToLowerInvariant() == GetCurrentPage().ToLowerInvariant()).FirstOrDefault();
             if (oMatch != null)
             {
