@@ -17,7 +17,7 @@ namespace ElneNor.Client.Pages
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenComponent<RemoteAuthenticatorView>(0);
-            builder.AddAttribute(1, "Action", (object?)Action);
+            builder.AddAttribute(1, "Action", Action);
             builder.CloseComponent();
         }
     }

@@ -228,7 +228,7 @@ namespace ElneNor.Client.Pages
             columns.OpenComponent<GridColumn>(128);
             columns.AddAttribute(129, "Field", "FriendlyName");
             columns.AddAttribute(130, "Title", "Friendly Name");
-            columns.AddAttribute(131, "Visible", (bool?)IsFriendlyNameVisible);
+            columns.AddAttribute(131, "Visible", IsFriendlyNameVisible);
             columns.AddAttribute(132, "Editable", false);
             columns.AddAttribute(133, "Width", "350px");
             columns.CloseComponent();

@@ -384,7 +384,7 @@ namespace ElneNor.Client.Pages
                     __builder.AddAttribute(248, "SaveUrl", "/api/upload/save");
                     __builder.AddAttribute(249, "RemoveUrl", "/api/upload/remove");
                     __builder.AddAttribute(250, "AllowedExtensions", AllowedFileTypes);
-                    __builder.AddAttribute(251, "MaxFileSize", (int?)MaxFileSize);
+                    __builder.AddAttribute(251, "MaxFileSize", MaxFileSize);
                     __builder.AddAttribute(252, "AutoUpload", false);
                     __builder.AddAttribute(253, "OnUpload", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<UploadEventArgs>(this, OnAttachmentUpload));
                     __builder.AddAttribute(254, "OnRemove", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<UploadEventArgs>(this, OnAttachmentRemove));
@@ -573,7 +573,7 @@ namespace ElneNor.Client.Pages
                 __builder.AddAttribute(369, "GridColumns", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                     __builder2.OpenComponent<global::Telerik.Blazor.Components.GridColumn>(370);
                     __builder2.AddAttribute(371, "Field", "IsSelected");
-                    __builder2.AddAttribute(372, "Visible", (bool?)true);
+                    __builder2.AddAttribute(372, "Visible", true);
                     __builder2.AddAttribute(373, "Title", "Sel");
                     __builder2.AddAttribute(374, "Width", "150px");
                     __builder2.AddAttribute(375, "HeaderTemplate", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
@@ -618,7 +618,7 @@ namespace ElneNor.Client.Pages
                     __builder2.OpenComponent<global::Telerik.Blazor.Components.GridColumn>(399);
                     __builder2.AddAttribute(400, "Field", "FriendlyName");
                     __builder2.AddAttribute(401, "Title", "Friendly Name");
-                    __builder2.AddAttribute(402, "Visible", (bool?)IsFriendlyNameVisible);
+                    __builder2.AddAttribute(402, "Visible", IsFriendlyNameVisible);
                     __builder2.AddAttribute(403, "Editable", false);
                     __builder2.AddAttribute(404, "Width", "350px");
                     __builder2.CloseComponent();
