@@ -241,7 +241,7 @@ namespace ElneNor.Client.Pages
 
                 if (oAlertMsg is not null && oAlertMsg.AlertTemplateId > 0 && oAlertMsg.LiAlertTemplateDataCustomized is not null && oAlertMsg.LiAlertTemplateDataCustomized.Count > 0)
                 {
-                    var oSymbolField = oAlertMsg.LiAlertTemplateDataCustomized.FirstOrDefault(i => i.Name == "SymbolName");
+                    var oSymbolNameField = oAlertMsg.LiAlertTemplateDataCustomized.FirstOrDefault(i => i.Name == "SymbolName");
                     foreach (var oFieldTemp in oAlertMsg.LiAlertTemplateDataCustomized)
                     {
                         // ignore subject or body entries. instead those are managed by subject and message body section on form
@@ -288,7 +288,7 @@ namespace ElneNor.Client.Pages
                                 }
                                 ));
                                 __builder.CloseComponent();
-                                if (oSymbolField == null)
+                                if (oSymbolNameField == null)
                                 {
                                     __builder.OpenElement(189, "span");
                                     __builder.AddAttribute(190, "class", "iss-form-field-value");
